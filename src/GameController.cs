@@ -491,7 +491,7 @@ public class GameController : MonoBehaviour
         isDemoModeActive = true;
         gameModeText.gameObject.SetActive(false);
         paddle1_leftScript.ToggleAI(true);
-        paddle1_leftScript.ToggleAI(true);
+        paddle2_rightScript.ToggleAI(true);
 
         audioMixer.SetFloat("gameSoundsVolume", -80);
 
@@ -1270,6 +1270,7 @@ public class GameController : MonoBehaviour
             // DisplayScoreAnnouncement.
             isGameInProgress = false;
             isOnWinScreen = true;
+            StartCoroutine(WeHaveAWinner(_winColor));
 
             UnityEngine.Cursor.visible = true;
         }

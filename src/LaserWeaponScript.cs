@@ -50,6 +50,11 @@ public class LaserWeaponScript : MonoBehaviour
         beamRend.material.SetColor("_EmissionColor", _color * Mathf.LinearToGammaSpace(1.0f));
         beamRend.material.SetColor("_Color", _color);
 
+        foreach (GameObject beamLight in beamLights)
+        {
+            beamLight.GetComponent<BeamRider>().GetParameters(_isLeftPaddle, beamLightSpeed, _color);
+        }
+
         size = _size;
         shrinkStep = size / 20;
         AdjustBeamSize();
