@@ -128,7 +128,7 @@ public static class Scene
             "leftLaserChargeSlider", laserSliders[0], "rightLaserChargeSlider", laserSliders[1],
             "player3LaserChargeSlider", laserSliders[2], "player4LaserChargeSlider", laserSliders[3],
             "defaultPowerUpBlockLifetime", 10f, "maxGlow", 2f, "blockGlowFadeRate", 0.05f, "powerUpBlockCountMax", 5,
-            "blockPlacementTimeMinimum", 3f, "blockPlacementTimeMaximum", 6f, "blockPlacementMax_x", 5f, "blockPlacementMax_y", 3f, "minBlockSpacing", 1.5f,
+            "blockPlacementTimeMinimum", 1f, "blockPlacementTimeMaximum", 3f, "blockPlacementMax_x", 5f, "blockPlacementMax_y", 3f, "minBlockSpacing", 1.5f,
             "powerUpTypes", allBlocks,
             "speedyModePowerUps", new[] { "normal", "speedUp", "plusBall", "minusBall", "bomb" },
             "carnageModePowerUps", new[] { "normal", "bomb", "plusBall", "laser", "shield", "heart" },
@@ -235,7 +235,7 @@ public static class Scene
     {
         GameObject block = Engine.Prefab(Make(_name, Vector3.zero, new Vector3(0.6f, 0.6f, 0.6f), "PowerUpBlock"));
         Add<Collider>(block);
-        Add<PowerUpBlock>(block, "powerUpLabels", new Material[0], "addBallLimit", 3, "hitCountMax", 3);
+        Add<PowerUpBlock>(block, "powerUpLabels", new Material[0], "addBallLimit", 2, "hitCountMax", 3);
         Add<Renderer>(Make("Plane", Vector3.zero, Vector3.one, "Untagged", block), "sharedMaterial", Mat(_name, new Color(0.8f, 0.8f, 0.8f)));
         return block;
     }

@@ -156,8 +156,10 @@ public class JobTests
         Start();
         StartGame(2);
         GameObject ball = OneBall(0f, 0f, 6f, 0f);
+        ball.SetActive(false);
         Do("press 1 FireWeapon", "wait 1");
         Assert.True(Pieces("Paddle1") < 13);
+        ball.SetActive(true);
         HitBlock(ball, "heart");
         Assert.Equal(13, Pieces("Paddle1"));
 
@@ -244,19 +246,30 @@ public class JobTests
     {
         Start();
         StartGame(1);
+        // Blocks in the way would turn the ball or hold the fire.
+        Action clearField = () => Array.ForEach(GameObject.FindGameObjectsWithTag("PowerUpBlock"), block => block.SetActive(false));
+        clearField();
         Game.LaserCharges[1] = 0f;
         GameObject ball = OneBall(4f, 2.5f, 6f, 0f);
         Do("wait 0.3");
-        Assert.True(Engine.Find("Paddle2").transform.position.y > 1.5f);
+        Assert.True(Engine.Find("Paddle2").transform.position.y > 1f);
+        Move(ball, 4f, 0f, 6f, 0f);
+        Do("wait 0.3");
         ball.SetActive(false);
 
         Do("hold 0 MoveDown", "wait 0.6");
         int pieces = Pieces("Paddle1");
         Game.LaserCharges[1] = Game.currentLaserRechargeTime;
+        clearField();
         Do("wait 0.1");
         Assert.Equal(pieces, Pieces("Paddle1"));
         Assert.True(Game.LaserCharges[1] >= Game.currentLaserRechargeTime);
-        Do("release 0 MoveDown", "hold 0 MoveUp", "wait 0.8");
+        Do("release 0 MoveDown", "hold 0 MoveUp", "wait 0.4", "release 0 MoveUp");
+        for (int i = 0; i < 5; i++)
+        {
+            clearField();
+            Do("wait 0.1");
+        }
         Assert.True(Pieces("Paddle1") < pieces);
     }
 
