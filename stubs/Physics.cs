@@ -66,7 +66,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
 
         public Transform transform
         {
@@ -77,8 +76,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
-        public Vector3 point;
     }
 
     public static class Physics
@@ -163,8 +160,8 @@ namespace UnityEngine
                     Bounce(a, bodyA, b, bodyB, overlap);
                     if (!wasTouching)
                     {
-                        Notify(a, bodyA, "OnCollisionEnter", new Collision { gameObject = (bodyB?.gameObject) ?? b.gameObject, collider = b });
-                        Notify(b, bodyB, "OnCollisionEnter", new Collision { gameObject = (bodyA?.gameObject) ?? a.gameObject, collider = a });
+                        Notify(a, bodyA, "OnCollisionEnter", new Collision { gameObject = (bodyB?.gameObject) ?? b.gameObject });
+                        Notify(b, bodyB, "OnCollisionEnter", new Collision { gameObject = (bodyA?.gameObject) ?? a.gameObject });
                     }
                 }
             }
@@ -240,7 +237,7 @@ namespace UnityEngine
                 if (Slab(origin.x, d.x, centre.x, half.x, ref enter, ref exit) && Slab(origin.y, d.y, centre.y, half.y, ref enter, ref exit) && enter < nearest)
                 {
                     nearest = enter;
-                    hitInfo = new RaycastHit { collider = collider, distance = enter, point = origin + d * enter };
+                    hitInfo = new RaycastHit { collider = collider };
                 }
             }
             return hitInfo.collider != null;

@@ -101,8 +101,6 @@ namespace Rewired
 
         public class PlayerHelper
         {
-            public const int SystemId = 9999999;
-
             public Player GetPlayer(int playerId)
             {
                 if (!all.TryGetValue(playerId, out Player player))
@@ -114,7 +112,7 @@ namespace Rewired
 
             public Player GetSystemPlayer()
             {
-                return GetPlayer(SystemId);
+                return GetPlayer(-1);
             }
         }
     }
