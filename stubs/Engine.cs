@@ -255,7 +255,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour script && script.awoken)
                 {
-                    coroutines.ForEach(c => c.stopped |= c.owner == script);
+                    StopCoroutines(script);
                     if (script.enabled)
                     {
                         Call(script, "OnDisable");
@@ -413,7 +413,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour script && script.awoken)
                 {
-                    coroutines.ForEach(c => c.stopped |= c.owner == script);
+                    StopCoroutines(script);
                     Call(script, "OnDestroy");
                 }
                 component.destroyed = true;
@@ -424,6 +424,11 @@ namespace UnityEngine
             {
                 DestroyTree(child.gameObject);
             }
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            coroutines.ForEach(c => c.stopped |= c.owner == owner);
         }
 
         /// <summary>

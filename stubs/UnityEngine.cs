@@ -184,7 +184,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines()
         {
-            Engine.coroutines.ForEach(c => c.stopped |= c.owner == this);
+            Engine.StopCoroutines(this);
         }
 
         internal override void Cloned()
