@@ -59,7 +59,7 @@ namespace UnityEngine
             Cursor.visible = true;
             running = true;
             objects.ForEach(go => go.loaded = true);
-            foreach (GameObject go in Live().ToArray())
+            foreach (GameObject go in Live())
             {
                 if (go.transform.parent is null)
                 {
@@ -73,7 +73,12 @@ namespace UnityEngine
         /// </summary>
         public static List<GameObject> Live()
         {
-            return objects.FindAll(go => go.loaded && !go.destroyed && !Root(go).isPrefab);
+            return objects.FindAll(InScene);
+        }
+
+        private static bool InScene(GameObject go)
+        {
+            return go.loaded && !go.destroyed && !Root(go).isPrefab;
         }
 
         public static GameObject Find(string name)
@@ -275,7 +280,7 @@ namespace UnityEngine
                 return;
             }
             bool wasActive = go.activeInHierarchy;
-            bool inScene = go.loaded && !Root(go).isPrefab && !go.destroyed;
+            bool inScene = InScene(go);
             if (inScene && wasActive && !value)
             {
                 Disable(go);

@@ -246,9 +246,7 @@ public class JobTests
     {
         Start();
         StartGame(1);
-        // Blocks in the way would turn the ball or hold the fire.
-        Action clearField = () => Array.ForEach(GameObject.FindGameObjectsWithTag("PowerUpBlock"), block => block.SetActive(false));
-        clearField();
+        ClearBlocks();
         Game.LaserCharges[1] = 0f;
         GameObject ball = OneBall(4f, 2.5f, 6f, 0f);
         Do("wait 0.3");
@@ -260,14 +258,14 @@ public class JobTests
         Do("hold 0 MoveDown", "wait 0.6");
         int pieces = Pieces("Paddle1");
         Game.LaserCharges[1] = Game.currentLaserRechargeTime;
-        clearField();
+        ClearBlocks();
         Do("wait 0.1");
         Assert.Equal(pieces, Pieces("Paddle1"));
         Assert.True(Game.LaserCharges[1] >= Game.currentLaserRechargeTime);
         Do("release 0 MoveDown", "hold 0 MoveUp", "wait 0.4", "release 0 MoveUp");
         for (int i = 0; i < 5; i++)
         {
-            clearField();
+            ClearBlocks();
             Do("wait 0.1");
         }
         Assert.True(Pieces("Paddle1") < pieces);
