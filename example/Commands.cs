@@ -147,11 +147,11 @@ public static class Commands
         }
         foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
         {
-            _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "ball {0} at {1} speed {2:F2} colour {3}", ball.GetComponent<StandardBall>().ballType,
-                ball.transform.position, ball.GetComponent<Rigidbody>().velocity.magnitude, ball.GetComponent<Light>().color));
+            _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "ball {0} at {1} size {2:F2} speed {3:F2} colour {4}", ball.GetComponent<StandardBall>().ballType,
+                ball.transform.position, ball.transform.localScale.x, ball.GetComponent<Rigidbody>().velocity.magnitude, ball.GetComponent<Light>().color));
         }
         List<string> blocks = new List<string>();
-        Array.ForEach(GameObject.FindGameObjectsWithTag("PowerUpBlock"), block => blocks.Add(block.GetComponent<PowerUpBlock>().powerUpType));
+        Array.ForEach(GameObject.FindGameObjectsWithTag("PowerUpBlock"), block => blocks.Add(block.GetComponent<PowerUpBlock>().powerUpType + "/" + block.transform.Find("Plane").GetComponent<Renderer>().material.name));
         _output.WriteLine("blocks: " + string.Join(" ", blocks));
         List<string> mixer = new List<string>();
         foreach (KeyValuePair<string, float> parameter in Scene.Mixer.exposed)

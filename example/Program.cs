@@ -7,6 +7,8 @@ using UnityEngine;
 int steam = Array.IndexOf(args, "--steam");
 SteamManager.SignIn(steam >= 0 && steam + 1 < args.Length ? args[steam + 1] : null);
 Scene.Build();
+// Every Start runs and the first frame is shown before a player can act.
+Engine.Frame();
 string line;
 while (Engine.Running && (line = Console.ReadLine()) != null)
 {

@@ -108,12 +108,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: FixedUpdate and a physics step (unless time is stopped), Update, coroutines,
-        /// then the frame's destroys.
+        /// One frame: the destroys asked for since the last frame (the host's commands are Unity's
+        /// Update phase), FixedUpdate and a physics step (unless time is stopped), Update,
+        /// coroutines, then the frame's destroys.
         /// </summary>
         public static void Frame()
         {
             frame++;
+            RunDestroys();
             RunStarts();
             if (Time.timeScale > 0f)
             {

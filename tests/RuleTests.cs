@@ -161,6 +161,21 @@ public class RuleTests
     }
 
     [Fact]
+    public void ANewGameTakesNoBallFromTheDemo()
+    {
+        Start();
+        Do("wait 0.5");
+        GameObject ball = OneBall(-0.5f, -4f, 6f, 0f);
+        ClearBlocks();
+        GameObject block = UnityEngine.Object.Instantiate((GameObject)Field(Game, "block_cube_normal"), new Vector3(0f, -4f, -0.875f), Quaternion.identity);
+        block.GetComponent<PowerUpBlock>().SetBlockType("plusBall");
+        Do("click MainMenu MoveToGame");
+        Engine.Frame();
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Ball"));
+        Assert.Equal(0, Game.activeBallCount);
+    }
+
+    [Fact]
     public void PauseWaitsForALiveRoundAndKeepsTheMusicLevelItSaved()
     {
         Start();
