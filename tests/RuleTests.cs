@@ -116,8 +116,7 @@ public class RuleTests
         Start();
         StartGame(2);
         GameObject ball = OneBall(0f, 0f, 6f, 0f);
-        GameObject prefab = (GameObject)Field(Game, "block_cube_normal");
-        GameObject block = UnityEngine.Object.Instantiate(prefab, new Vector3(0f, -4f, -0.875f), Quaternion.identity);
+        GameObject block = LaneBlock("normal");
         Material plane = block.transform.Find("Plane").GetComponent<Renderer>().material;
         Color glow = plane.GetColor("_EmissionColor");
         Move(ball, -0.6f, -4f, 6f, 0f);
@@ -129,8 +128,7 @@ public class RuleTests
 
         foreach ((string type, int hits) in new[] { ("normal", 3), ("plusBall", 2) })
         {
-            block = UnityEngine.Object.Instantiate(prefab, new Vector3(0f, -4f, -0.875f), Quaternion.identity);
-            block.GetComponent<PowerUpBlock>().SetBlockType(type);
+            block = LaneBlock(type);
             for (int hit = 1; hit <= hits; hit++)
             {
                 Assert.True(block != null);
@@ -165,10 +163,8 @@ public class RuleTests
     {
         Start();
         Do("wait 0.5");
-        GameObject ball = OneBall(-0.5f, -4f, 6f, 0f);
-        ClearBlocks();
-        GameObject block = UnityEngine.Object.Instantiate((GameObject)Field(Game, "block_cube_normal"), new Vector3(0f, -4f, -0.875f), Quaternion.identity);
-        block.GetComponent<PowerUpBlock>().SetBlockType("plusBall");
+        OneBall(-0.5f, -4f, 6f, 0f);
+        LaneBlock("plusBall");
         Do("click MainMenu MoveToGame");
         Engine.Frame();
         Assert.Empty(GameObject.FindGameObjectsWithTag("Ball"));
