@@ -389,7 +389,11 @@ public class GameController : MonoBehaviour
 
 
         //SET THE ROUND
-        StartCoroutine(BeginRound(0.5f));
+        // Demo mode begins its own round below; a second BeginRound would place everything twice.
+        if (!startAIinDemoMode)
+        {
+            StartCoroutine(BeginRound(0.5f));
+        }
 
 
         //PREPARE BORDER LIGHTS
@@ -572,7 +576,9 @@ public class GameController : MonoBehaviour
 
         
 
-        for (int i = 0; i < Random.Range(minInitialBallQty, minInitialBallQty + 3); i++)  //CHANGE THIS TO CHANGE THE STARTING QUANTITY
+        // Drawn once, so the count is uniform over the range.
+        int startingBallCount = Random.Range(minInitialBallQty, minInitialBallQty + 3);  //CHANGE THIS TO CHANGE THE STARTING QUANTITY
+        for (int i = 0; i < startingBallCount; i++)
         {
             AddBall(0);
         }
@@ -831,7 +837,7 @@ public class GameController : MonoBehaviour
         if (activeBallCount <= maxBallCount)
         {
             GameObject newBall = Instantiate(ballTypes[_ballType],
-                new Vector3(Random.Range(-1, 1), Random.Range(-2, 2), -0.65f), Quaternion.identity);
+                new Vector3(Random.Range(-1f, 1f), Random.Range(-2f, 2f), -0.65f), Quaternion.identity);
 
             newBall.name = "StandardBall"; //Just gave balls a proper name tag too, because "ball2d(clone($))" was a pain.
 

@@ -148,9 +148,13 @@ public class PaddleStandard : MonoBehaviour
 
     void OnEnable()
     {
-        // Subscribed in OnEnable but removed only in OnDestroy, so disabling and re-enabling the
-        // paddle adds a second handler.
+        // Subscribed in OnEnable and removed in OnDisable, so a re-enabled paddle has one handler.
         GameController.GameClear += RegeneratePaddle;
+    }
+
+    void OnDisable()
+    {
+        GameController.GameClear -= RegeneratePaddle;
     }
 
     void OnDestroy()
@@ -344,9 +348,8 @@ public class PaddleStandard : MonoBehaviour
 
         GameController.instance.UpdatePaddleStatus(true, playerId);
 
-        // Resets the damage counter to the stored count, not to the number of children actually
-        // present.
-        activePaddlePieces = startingPaddlePiecesCount;
+        // Resets the damage counter to the number of pieces: the pairs plus the centre piece.
+        activePaddlePieces = startingPaddlePiecesCount + 1;
     }
 
     int CalculatePaddlePieceCount()

@@ -32,6 +32,7 @@ public class PowerUpBlock : MonoBehaviour
     private Coroutine blockFlash;
 
     private int hitCounter;
+    private bool isRemoved;
 
     static Dictionary<string, int> bg;
 
@@ -76,8 +77,13 @@ public class PowerUpBlock : MonoBehaviour
 
     void KillBlock()
     {
-        // GameController is told before Destroy; a block hit and timing out in the same frame
-        // could report removal twice.
+        // GameController is told before Destroy, once: a block hit and timing out in the same
+        // frame calls this twice.
+        if (isRemoved)
+        {
+            return;
+        }
+        isRemoved = true;
         GameController.instance.PowerUpBlockRemoved();
         Destroy(this.gameObject, 0f);
     }

@@ -131,6 +131,8 @@ public class JobTests
         Start();
         StartGame(2);
         GameObject ball = OneBall(0f, 0f, 6f, 0f);
+        // A block met at the start of the round may have changed the ball's size.
+        ball.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
         StandardBall script = ball.GetComponent<StandardBall>();
 
         HitBlock(ball, "speedUp");
@@ -155,6 +157,8 @@ public class JobTests
     {
         Start();
         StartGame(2);
+        // A laser block met at the start of the round may have widened the beam.
+        Game.ResetLaser(0);
         GameObject ball = OneBall(0f, 0f, 6f, 0f);
         ball.SetActive(false);
         Do("press 1 FireWeapon", "wait 1");
@@ -209,6 +213,8 @@ public class JobTests
     {
         Start();
         StartGame(2);
+        // A laser block met at the start of the round may have widened the beam.
+        Game.ResetLaser(0);
         GameObject ball = OneBall(0f, 0f, 0f, 6f);
         ball.SetActive(false);
         Do("press 0 FireWeapon", "wait 0.04");
@@ -256,6 +262,8 @@ public class JobTests
         ball.SetActive(false);
 
         Do("hold 0 MoveDown", "wait 0.6");
+        // The computer may have fired at the start of the round.
+        Game.RepairPaddle(0);
         int pieces = Pieces("Paddle1");
         Game.LaserCharges[1] = Game.currentLaserRechargeTime;
         ClearBlocks();

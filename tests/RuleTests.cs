@@ -75,6 +75,7 @@ public class RuleTests
 
         Game.BeginGame(2, 3, 6);
         Do("wait 2.8");
+        ClearBlocks();
         ball = OneBall(0f, 0f, 6f, 0f);
         Do("wait 0.2");
         Assert.True(ball.GetComponent<Rigidbody>().velocity.y < 0f);
