@@ -34,8 +34,6 @@ public class PowerUpBlock : MonoBehaviour
     private int hitCounter;
     private bool isRemoved;
 
-    static Dictionary<string, int> bg;
-
     void Start()
     {
         // Random.Range with ints excludes the upper bound, so lifetime varies by -2 to +1 seconds.
