@@ -166,7 +166,7 @@ public class StandardBall : MonoBehaviour {
         if (collision.transform.tag == "PaddleRight") {
             PaddleStandard paddle = collision.gameObject.GetComponent<PaddleStandard>();
             PlayPaddleSound();
-            rb.velocity = new Vector3(rb.velocity.x - paddleBoost, rb.velocity.y + collision.gameObject.GetComponent<PaddleStandard>().GetVerticalVelocity() * paddleVertBoost, rb.velocity.z);
+            rb.velocity = new Vector3(rb.velocity.x - paddleBoost, rb.velocity.y + paddle.GetVerticalVelocity() * paddleVertBoost, rb.velocity.z);
             if (ballType != "bomb") {
                 ballOwner = paddle.playerId;
                 isOwnershipChange = true;
@@ -370,7 +370,7 @@ public class StandardBall : MonoBehaviour {
     }
 
     void DetonateBomb() {
-        GameObject explode = Instantiate(bombExplosion, this.transform.position, Quaternion.identity);
+        Instantiate(bombExplosion, this.transform.position, Quaternion.identity);
         GameController.instance.PlayExplosionSound();
         Destroy(gameObject, 0f);
     }
