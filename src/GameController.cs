@@ -1173,13 +1173,13 @@ public class GameController : MonoBehaviour
     {
         float _beamSize = LaserSizes[_paddleID];
         // Dividing by 10 gives the beam about ten shrink steps, whatever its size.
-        float _shrinkitudeConstant = _beamSize / 10;
+        float _shrinkStep = _beamSize / 10;
 
 
         // PaddleHit needs at least one subscriber. Invoking a null event throws a
         // NullReferenceException.
         PaddleHit(_paddleID, (_firingPointY + (_beamSize * 0.5f)), (_firingPointY - (_beamSize * 0.5f)) );
-        StartCoroutine(ShrinkBeam(_beamSize, (_shrinkitudeConstant * 1), _paddleID, _firingPointY));
+        StartCoroutine(ShrinkBeam(_beamSize, _shrinkStep, _paddleID, _firingPointY));
 
         // The charge is cleared after the hit is reported. The slider then shows the firing paddle
         // as empty in the same frame.
@@ -1220,8 +1220,7 @@ public class GameController : MonoBehaviour
         pointScoredDisplay.SetActive(true);
         scoreDisplayMainMenuButton.SetActive(false);
         pointAnnounceText.text = _goalScorer + "\n SCORES !";
-        Color _color2 = new Color(_color.r, _color.g, _color.b, 255f);
-        pointAnnounceText.color = _color2;
+        pointAnnounceText.color = new Color(_color.r, _color.g, _color.b, 255f);
         if (_didLeftScore)
         {
             pointAnnounceText.colorGradientPreset = leftGradient;
@@ -1386,7 +1385,7 @@ public class GameController : MonoBehaviour
 
         // The current music level must be read before it is lowered. UnPauseGame restores exactly
         // this saved value.
-        bool success = audioMixer.GetFloat("musicVolume", out setMusicVolume);
+        audioMixer.GetFloat("musicVolume", out setMusicVolume);
         audioMixer.SetFloat("musicVolume", -60);
     }
 
