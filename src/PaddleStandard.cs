@@ -126,8 +126,7 @@ public class PaddleStandard : MonoBehaviour
         // be oriented with its length along Y.
         paddlePieceWidth = paddlePiece.transform.localScale.y;
 
-        Renderer pieceRend = GetComponent<Renderer>();
-        paddleDefaultMaterial = pieceRend.sharedMaterial;
+        paddleDefaultMaterial = GetComponent<Renderer>().sharedMaterial;
 
         // GeneratePaddle must run before StartRound, because RegeneratePaddle copies
         // startingPaddlePiecesCount into activePaddlePieces.
@@ -365,8 +364,7 @@ public class PaddleStandard : MonoBehaviour
             paddlePieceWidth = 0.01f;
         }
 
-        float pc = startingPaddleWidth / paddlePieceWidth;
-        int returnCount = Mathf.RoundToInt(pc);
+        int returnCount = Mathf.RoundToInt(startingPaddleWidth / paddlePieceWidth);
 
         // Odd counts are rounded up to even: 27 becomes 28, giving 14 pairs and the centre piece.
         bool isCountEven = returnCount % 2 == 0;
